@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace Tests
 {
@@ -31,7 +32,7 @@ namespace Tests
 			start.RedirectStandardError = true;
 			using (Process process = Process.Start(start))
 			{
-				var error = process.StandardError.ReadToEndAsync();
+				Task<string> error = process.StandardError.ReadToEndAsync();
 				output = process.StandardOutput.ReadToEnd() + error.Result;
 				process.WaitForExit();
 				return process.ExitCode;
