@@ -47,12 +47,10 @@ namespace Subassembly
 			}
 			else
 			{
-			   //The template does not exist
-			   return;	   
+			   //The template does not exist: the library is loaded as it is
 			}
 			
-			// A library that exists with no template present is never reached here, because the
-			// constructor returns earlier without loading anything.
+			// A library that exists with no template present is loaded without a rebuild.
 			if(needToRecompile)
 			{
 				string sourceCodeTemplte = File.ReadAllText(proxyTemplatePath);
@@ -79,8 +77,8 @@ namespace Subassembly
 	
 		private static void InitializeMethods(string dllFile)
 		{
-			// Any load or lookup failure is swallowed, leaving the fields null; the forwarding
-			// methods then throw when called.
+			// Any load or lookup failure escapes the static constructor with its cause, as a failed
+			// compile does.
 			try
 			{
 				//Load you dll file as an assembly
@@ -99,9 +97,9 @@ namespace Subassembly
 				//Get the proxy object
 				_subassemblyProxy = Activator.CreateInstance(subassemblyProxy);  
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
-				
+				throw new ApplicationException("Failed to load the proxy library!", ex);
 			}
 		}
 		
@@ -121,7 +119,12 @@ namespace Subassembly
 				
 				if (result.Errors.HasErrors) 
 				{
-					throw new ApplicationException("Failed to compile assembly from source!"+result.Errors.ToString());
+					string errors = "";
+					foreach (CompilerError error in result.Errors)
+					{
+						errors += Environment.NewLine + error.ToString();
+					}
+					throw new ApplicationException("Failed to compile assembly from source!"+errors);
 				}
 			}
 

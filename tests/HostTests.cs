@@ -46,7 +46,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void MissingOrBrokenTemplateFailsTheHost()
+		public void MissingTemplateKeepsTheLibraryAndBrokenTemplateFailsTheHost()
 		{
 			string folder = HostRun.NewFolder();
 			string library = Path.Combine(folder, HostRun.Library);
@@ -56,8 +56,7 @@ namespace Tests
 
 			File.Delete(template);
 			DateTime built = File.GetLastWriteTime(library);
-			Assert.NotEqual(0, HostRun.Run(folder, out output));
-			Assert.Contains("NullReferenceException", output);
+			AssertCallsCameThrough(folder);
 			Assert.Equal(built, File.GetLastWriteTime(library));
 
 			File.WriteAllText(template, "not C#");
