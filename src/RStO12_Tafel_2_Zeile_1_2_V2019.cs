@@ -61,10 +61,7 @@ namespace Subassembly
 				sourcecode = sourcecode.Replace("%Version_Proxy%", "13.0.613.0");
 				
 				//Assmebly needs to be referenced
-				string arg1 = "System.Windows.Forms.dll";
-				string arg2 = "Microsoft.CSharp.dll";
-				string arg3 = "System.dll"; 
-				string[] assemblyNeedToBeReferenced = new string[]{arg1,arg2,arg3};
+				string[] assemblyNeedToBeReferenced = new string[]{"System.Windows.Forms.dll","Microsoft.CSharp.dll","System.dll"};
 
 				// Deleting first means a failed compile leaves no library behind, so the next
 				// start tries to compile again.
