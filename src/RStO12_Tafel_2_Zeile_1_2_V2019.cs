@@ -36,11 +36,11 @@ namespace Subassembly
 			{
 				//Load and compare the write time. This is to ensure that the proxy is  
 				//is reloaded in every iterations in the development and debug stage
-  			    DateTime proxyDllCreationTime = File.GetLastWriteTime(proxyDllPath);
+  			    DateTime proxyDllWriteTime = File.GetLastWriteTime(proxyDllPath);
     		    DateTime templateProxyTime = File.GetLastWriteTime(proxyTemplatePath);
 				// Equal write times do not trigger a rebuild; only a template newer than the
 				// library does.
-				if(proxyDllCreationTime < templateProxyTime)
+				if(proxyDllWriteTime < templateProxyTime)
 				{
 				   needToRecompile = true;	
 				}				
